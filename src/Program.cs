@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -163,5 +164,15 @@ public sealed class WriteFilesCommand : CommandBase {
         }
 
         SharedState.SetStatusText("");
+    }
+}
+
+static class Program {
+    [STAThread]
+    static void Main(string[] args) {
+        SharedState.userCache.Folder = args.Length > 0 ? args[0] : Directory.GetCurrentDirectory();
+        if (args.Length > 1)
+            SharedState.ServerUrl = args[1];
+        Application.Run(new WriteFilesCommand());
     }
 }
