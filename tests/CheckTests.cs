@@ -103,14 +103,10 @@ public class CheckTests {
         Assert.Equal(2, messages);
         Assert.Equal("one", File.ReadAllText(Path.Combine(saved, first)));
         Assert.Equal("two", File.ReadAllText(saved + StringTable.Get(-1057513075) + second));
-    }
 
-    [Fact]
-    public void FixFromFormatTwoSavesOnlyPrefixedNames() {
-        server = null;
-        string first = StringTable.Get(-1057512511), second = StringTable.Get(-1057512653);
+        // From format 2 on, only the names with the prefix are the game's.
+        saved = Folder();
         Write(game, "format", "2");
-        Write(game, first, "one");
         Write(game, StringTable.Get(-1057513330) + second, "two");
         Check(true);
         Assert.Equal(new[] { Path.Combine(saved, second) }, Directory.GetFiles(saved));
